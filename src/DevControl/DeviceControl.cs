@@ -133,10 +133,10 @@ namespace RenriLor.DevControl {
 				result = SSFU_Init(firmUpdateModulePath, connectScanSnapType);
 				SSFU_LastErr = result;
 			} catch (Exception e) {
-				LogManager.WriteLog((MethodBase.GetCurrentMethod().DeclaringType.Name),
+				LogManager.WriteLog(MethodBase.GetCurrentMethod().DeclaringType.Name,
 									MethodBase.GetCurrentMethod().Name,
 									LogManager.KindLogLevel.ERROR,
-									string.Format(" {0}", ("Exception:" + e.GetType().FullName)));
+									string.Format(" {0}", "Exception:" + e.GetType().FullName));
 				// Releases whatever the native side may hold after a throw. SSFU_LastErr keeps its
 				// previous value here.
 				Exit();
@@ -144,10 +144,10 @@ namespace RenriLor.DevControl {
 			}
 
 			if (result != DeviceControl.ErrorCode.NOT_ERROR) {
-				LogManager.WriteLog((MethodBase.GetCurrentMethod().DeclaringType.Name),
+				LogManager.WriteLog(MethodBase.GetCurrentMethod().DeclaringType.Name,
 									MethodBase.GetCurrentMethod().Name,
 									LogManager.KindLogLevel.ERROR,
-									string.Format(" {0}", ("ErrCode:" + result.ToString())));
+									string.Format(" {0}", "ErrCode:" + result.ToString()));
 			} else {
 				ResultInit = true;
 			}
@@ -170,19 +170,19 @@ namespace RenriLor.DevControl {
 				result = SSFU_Exit();
 			} catch (Exception e) {
 
-				LogManager.WriteLog((MethodBase.GetCurrentMethod().DeclaringType.Name),
+				LogManager.WriteLog(MethodBase.GetCurrentMethod().DeclaringType.Name,
 									MethodBase.GetCurrentMethod().Name,
 									LogManager.KindLogLevel.ERROR,
-									string.Format(" {0}", ("Exception:" + e.GetType().FullName)));
+									string.Format(" {0}", "Exception:" + e.GetType().FullName));
 
 				return ErrorCode.Exception;
 			}
 
 			if (result != DeviceControl.ErrorCode.NOT_ERROR) {
-				LogManager.WriteLog((MethodBase.GetCurrentMethod().DeclaringType.Name),
+				LogManager.WriteLog(MethodBase.GetCurrentMethod().DeclaringType.Name,
 									MethodBase.GetCurrentMethod().Name,
 									LogManager.KindLogLevel.ERROR,
-									string.Format(" {0}", ("ErrCode:" + result.ToString())));
+									string.Format(" {0}", "ErrCode:" + result.ToString()));
 			} else {
 				NeedsExit = false;
 			}
@@ -209,9 +209,9 @@ namespace RenriLor.DevControl {
 				NeedsExit = false;
 			} catch (System.Threading.ThreadAbortException) {
 				// An aborted thread is reported as TimeOut.
-				LogManager.WriteLog((MethodBase.GetCurrentMethod().DeclaringType.Name),
+				LogManager.WriteLog(MethodBase.GetCurrentMethod().DeclaringType.Name,
 									MethodBase.GetCurrentMethod().Name,
-									LogManager.KindLogLevel.ERROR, string.Format(" {0}", ("ErrCode:TimeOut")));
+									LogManager.KindLogLevel.ERROR, string.Format(" {0}", "ErrCode:TimeOut"));
 				Exit();
 				// Forced after Exit so the flags read as needing a fresh Init, whatever Exit
 				// returned.
@@ -219,10 +219,10 @@ namespace RenriLor.DevControl {
 
 				return ErrorCode.TimeOut;
 			} catch (Exception e) {
-				LogManager.WriteLog((MethodBase.GetCurrentMethod().DeclaringType.Name),
+				LogManager.WriteLog(MethodBase.GetCurrentMethod().DeclaringType.Name,
 									MethodBase.GetCurrentMethod().Name,
 									LogManager.KindLogLevel.ERROR,
-									string.Format(" {0}", ("Exception:" + e.GetType().FullName)));
+									string.Format(" {0}", "Exception:" + e.GetType().FullName));
 				Exit();
 				NeedsExit = false;
 
@@ -230,10 +230,10 @@ namespace RenriLor.DevControl {
 			}
 
 			if (result != DeviceControl.ErrorCode.NOT_ERROR) {
-				LogManager.WriteLog((MethodBase.GetCurrentMethod().DeclaringType.Name),
+				LogManager.WriteLog(MethodBase.GetCurrentMethod().DeclaringType.Name,
 									MethodBase.GetCurrentMethod().Name,
 									LogManager.KindLogLevel.ERROR,
-									string.Format(" {0}", ("ErrCode:" + result.ToString())));
+									string.Format(" {0}", "ErrCode:" + result.ToString()));
 			}
 
 			return result;
