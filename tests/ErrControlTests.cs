@@ -2,7 +2,6 @@ namespace TeldanexSSEEConverter.Tests {
 	using System;
 	using System.IO;
 	using RenriLor.DevControl;
-	using RenriLor.Utility;
 	using TeldanexSSEEConverter.Properties;
 	using Xunit;
 

@@ -1,5 +1,4 @@
 namespace RenriLor.DevControl {
-	using RenriLor.DevControl;
 	using RenriLor.Utility;
 	using TeldanexSSEEConverter.Properties;
 
