@@ -24,7 +24,7 @@ namespace TeldanexSSEEConverter {
 			titleLabel.Font = new Font(Font, FontStyle.Bold);
 			messageLabel.Height = 40;
 			startButton.Text = "Start";
-			// Docked to the top in reverse order, so the first control listed is added last.
+			// Docked to the top: the last control added stands highest, so the list runs bottom to top.
 			foreach (Control control in new Control[] { startButton, messageLabel, titleLabel, progressBar, statusLabel }) {
 				control.Dock = DockStyle.Top;
 				Controls.Add(control);
