@@ -253,7 +253,7 @@ namespace RenriLor.DevControl {
 			try {
 				result = SSDevChgProc();
 			} catch (System.Threading.ThreadAbortException) {
-				LogManager.we("Exception=" + "ThreadAbortException");
+				LogManager.we("Exception=ThreadAbortException");
 				return ErrCodeDeviceChange.TimeOut;
 			} catch (Exception e) {
 				LogManager.we("Exception=" + e.GetType().FullName);
